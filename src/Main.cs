@@ -56,6 +56,8 @@ public class Main : MonoBehaviour
 
         FB.Init(FBInitCallback);
 
+        Soomla.StoreController.Initialize(new Soomla.Lined.LinedAssets());
+
         if (TopBarController.sharedTopBar == null)
         {
             // The referenced object is activated in place, not instantiated.
