@@ -33,8 +33,10 @@ public static class Program {
 			case "pause": Engine.Pause(); break;
 			case "screen": foreach (GameObject go in Engine.Live().Where(go => go.transform.parent == null)) Print(go, ""); break;
 			case "tap":
-				string name = w.Length > 2 && w.Last().All(char.IsDigit) ? string.Join(" ", w, 1, w.Length - 2) : string.Join(" ", w.Skip(1));
-				if (!Scenes.Tap(name, name == string.Join(" ", w.Skip(1)) ? 1 : int.Parse(w.Last()))) Console.WriteLine("no button " + name);
+				int n;
+				string[] words = w.Skip(1).ToArray();
+				if (words.Length > 1 && int.TryParse(words.Last(), out n)) words = words.Take(words.Length - 1).ToArray(); else n = 1;
+				if (!Scenes.Tap(string.Join(" ", words), n)) Console.WriteLine("no button " + string.Join(" ", words));
 				break;
 			default: Console.WriteLine("unknown command: " + w[0]); break;
 		}

@@ -244,9 +244,26 @@ public class JobTests {
 		Assert.Null(Play.Find("Release To Pause"));
 
 		Play.Lose();
+		Assert.True(Play.Find("Game Over Sound").audio.isPlaying);
 		Assert.NotNull(Play.Find("Fuuuu"));
 		Assert.NotNull(Play.Find("Game Over"));
 		Assert.False(Manager.Instance.reachedFinish);
+	}
+
+	[Fact]
+	public void HealthRunsOutWithTheAxis() {
+		Play.Start();
+		Play.Level(1);
+		HealthBar health = Play.Find("Player").GetComponent<HealthBar>();
+		Engine.Axis(80f);
+		Play.Frames(1);
+		Assert.Equal(100f, health.health);
+		Engine.Axis(-40f);
+		Play.Frames(2);
+		Assert.False(Manager.Instance.isGameOver);
+		Play.Frames(2);
+		Assert.Equal(0f, health.health);
+		Assert.True(Manager.Instance.isGameOver);
 	}
 
 	[Fact]
