@@ -168,7 +168,7 @@ namespace UnityEngine {
 		public Vector2 mousePosition { get { return new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); } }
 	}
 
-	public enum KeyCode { None, Escape, Return, Space }
+	public enum KeyCode { None, Escape }
 
 	// One finger as mouse button 0; down, up and keys last one frame.
 	public static class Input {
