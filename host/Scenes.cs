@@ -129,7 +129,7 @@ public static class Scenes {
 
 	static void CharacterSelector() {
 		Camera camera = MainCamera();
-		GameObject shot = Obj("Shot Camera", null, 2.5f, 0f);
+		GameObject shot = Obj("Shot Camera");
 		shot.transform.position = new Vector3(2.5f, 0f, -10f);
 
 		GameObject maker = Obj("Character Maker");

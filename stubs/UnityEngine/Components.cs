@@ -268,7 +268,6 @@ namespace UnityEngine {
 		internal object wait;
 		internal float until;
 		internal int frame;
-		internal bool done;
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
