@@ -13,8 +13,8 @@ public static class Program {
 			try { Run(line.Split('#')[0].Trim()); }
 			catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
 		}
-		// At the end of input the app goes to the background, as a phone does before it ends it.
-		if (!Engine.quit) Engine.Pause();
+		// At the end, quit or not, the app goes to the background, as a phone does before it ends it.
+		Engine.Pause();
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -189,21 +189,26 @@ public static class Scenes {
 	}
 
 	static void LevelSelector() {
+		// A 2D Toolkit camera for a 320x480 layout at 100 pixels a unit: a view 3.2 units wide.
 		Camera camera = MainCamera();
+		camera.orthographicSize = 2.4f;
 		LevelSelectorController ls = Add<LevelSelectorController>(Obj("Level Selector"));
 		ls.useCamera = Add<tk2dCamera>(camera.gameObject);
 		ls.amountOfLevels = Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "Resources", "Levels")).Length;
-		GameObject tile = Sprite("Tile Prototype", null, 0f, 0f, 1f, 1f, false);
+		// The tile's art, 0.8 units square, is anchored at its lower left.
+		GameObject tile = Sprite("Tile Prototype", null, 0f, 0f, 0.8f, 0.8f, false);
+		tile.renderer.center = new Vector3(0.4f, 0.4f, 0f);
 		Add<LevelTileController>(tile);
 		tk2dButton b = Add<tk2dButton>(tile);
 		b.targetObject = tile;
 		b.messageName = "ClickLevel";
-		Text("Level Number", tile, 0f, 0.1f, "");
-		Obj("Lock", tile, 0f, 0f, false);
-		Text("Time", tile, 0f, -0.3f, "", false);
-		Obj("New", tile, 0.4f, 0.4f, false);
+		Text("Level Number", tile, 0.4f, 0.5f, "");
+		Obj("Lock", tile, 0.4f, 0.4f, false);
+		Text("Time", tile, 0.4f, 0.15f, "", false);
+		Obj("New", tile, 0.7f, 0.7f, false);
 		ls.tilePrototype = tile;
-		ls.backButton = Button("Back", null, 0f, 4f, ls.gameObject, "BackClick");
+		ls.backButton = Button("Back", null, 0f, -2f, ls.gameObject, "BackClick");
+		ls.backButton.renderer.size = new Vector3(0.6f, 0.4f, 1f);
 	}
 
 	// A line from its start at the origin to its end point, with a box around it, scaled to 4 units

@@ -196,6 +196,9 @@ public class CharacterMakerController : MonoBehaviour
 				bottomSelector.selectedIndex = Singleton<Manager>.Instance.data.character.bottomIndex;
 				topSelector.selectedIndex = Singleton<Manager>.Instance.data.character.headIndex;
 				maskController.PickColor(Singleton<Manager>.Instance.data.character.color);
+				if (editMode) {
+					colorPicker.currentColor = Singleton<Manager>.Instance.data.character.color;
+				}
 				
 				// Reload the selected index
 				if (topSelector.loaded) {

@@ -132,8 +132,8 @@ public class Manager : Singleton<Manager> {
 		{
 			Manager.Instance.PostDefaultEvent("Selected level " + levelNumber);
 			Manager.Instance.currentLevelNumber = levelNumber;
-			// Assumes a TextAsset named "Levels/level" plus the number exists; a missing one
-			// throws on .text.
+			// An unlocked level has its TextAsset "Levels/level" plus the number: a finish only
+			// unlocks a next level whose file is there.
 			Manager.Instance.currentLevelJSON = (Resources.Load("Levels/level" + levelNumber, typeof(TextAsset)) as TextAsset).text;
 			AutoFade.LoadLevel("Game", 1f, 0.5f, Color.black);
 			StartCoroutine(FadeOutMainMenuMusic(SunburstController.sharedSunburst.audio, null));

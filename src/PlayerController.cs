@@ -372,7 +372,12 @@ public class PlayerController : MonoBehaviour {
 			level.score = Manager.Instance.score;
 		}
 		
-		// Finishing a level unlocks the next one, creating its record when missing.
+		// Finishing a level unlocks the next one, creating its record when missing, but only when
+		// its level file is there.
+		if(Resources.Load("Levels/level" + (Manager.Instance.currentLevelNumber + 1), typeof(TextAsset)) == null)
+		{
+			return;
+		}
 		Level nextLevel = Manager.Instance.data.GetOrCreateLevelForNumber(Manager.Instance.currentLevelNumber + 1);
 		nextLevel.isLocked = false;
 		nextLevel.isNew = true;

@@ -116,6 +116,7 @@ public class TopBarController : MonoBehaviour {
 		status = TopBarControllerStatus.Hidden;
 		// Deactivating stops Update; Show reactivates the object.
 		gameObject.SetActive(false);
+		coRoutinesRunning = false;
 		animating = false;
 	}
 	
@@ -150,7 +151,15 @@ public class TopBarController : MonoBehaviour {
 			return;
 		}
 		
-		if(status == TopBarControllerStatus.Shown) return;
+		// Already shown: the callback still runs.
+		if(status == TopBarControllerStatus.Shown)
+		{
+			if(callback != null)
+			{
+				callback();
+			}
+			return;
+		}
 		
 		gameObject.SetActive(true);
 		

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -58,11 +59,11 @@ public class JobTests {
 			Play.Frames(1);
 			Assert.Equal(step[1], Play.Scene);
 		}
-		Application.LoadLevel("MainMenu");
-		Play.Frames(2);
-		Engine.Key(KeyCode.Escape);
-		Play.Frames(1);
+		// Through the host: a quit from the main menu still sends the app to the background, which saves.
+		Console.SetIn(new StringReader("frames 2\nkey Escape\nframes 1\n"));
+		Program.Main();
 		Assert.True(Engine.quit);
+		Assert.NotNull(Play.Restart().character);
 	}
 
 	[Fact]
@@ -99,6 +100,16 @@ public class JobTests {
 		Assert.Equal(Color.red, Play.Find("Mask").GetComponent<tk2dSprite>().color);
 		Assert.True(data.HasUnLockedColor(Color.green));
 		Assert.False(data.HasUnLockedColor(new Color(0f, 0f, 1f)));
+
+		// A saved red character comes back red, and the white swatch still turns it white.
+		Play.WithCharacter();
+		Application.LoadLevel("CharacterSelector");
+		Play.Frames(3);
+		Assert.Equal(Color.red, Play.Find("Mask").GetComponent<tk2dSprite>().color);
+		Engine.Touch(50, 50);
+		Play.Frames(1);
+		Engine.Release();
+		Assert.Equal(Color.white, Play.Find("Mask").GetComponent<tk2dSprite>().color);
 	}
 
 	[Fact]
@@ -324,6 +335,14 @@ public class JobTests {
 		Play.Lose();
 		Play.Tap("Back");
 		Assert.Equal("LevelSelector", Play.Scene);
+
+		// A finish of the last level unlocks no level past the files: Next stays dimmed and disabled.
+		Play.Level(3);
+		Play.Follow(700);
+		Assert.True(Manager.Instance.reachedFinish);
+		Assert.Null(data.GetLevelForNumber(4));
+		Assert.Equal(0.5f, Play.Find("Next").GetComponent<tk2dSprite>().color.a);
+		Assert.False(Play.Find("Next").GetComponent<tk2dButton>().enabled);
 	}
 
 	[Fact]
@@ -349,8 +368,22 @@ public class JobTests {
 		Assert.Equal("Store", Play.Scene);
 		Play.Tap("Character");
 		Assert.Equal("CharacterSelector", Play.Scene);
-		Play.Restart();
+		data = Play.Restart();
 		Assert.True(Manager.Instance.soundMuted);
+
+		// A lift long enough for the bar to show and hide again, then a quick one: the finish still
+		// adds the level's coins, and the coin text counts up to them.
+		Play.Level(1);
+		Play.Frames(60);
+		foreach (int lift in new[] { 40, 10 }) {
+			Engine.Release();
+			Play.Frames(lift);
+			Engine.Touch(320, 144);
+			Play.Frames(40);
+		}
+		Play.Frames(800);
+		Assert.Equal(2, data.totalCoins);
+		Assert.Equal("2", Play.Find("Coins Text").GetComponent<TextMesh>().text);
 	}
 
 	[Fact]

@@ -65,6 +65,19 @@ static class Play {
 		return Find("Player").GetComponent<PlayerController>();
 	}
 
+	// The finger follows the line under the player for n frames.
+	public static void Follow(int n) {
+		for (int i = 0; i < n; i++) {
+			Vector3 p = Find("Player").transform.position;
+			foreach (GameObject line in Find("Lines").GetComponent<LevelLineRenderer>().lines) {
+				Vector3 a = line.transform.position, b = line.GetComponent<LineController>().points[0].worldEndPoint;
+				if (a.y <= p.y && p.y <= b.y) p.x = a.x + (p.y - a.y) / (b.y - a.y) * (b.x - a.x);
+			}
+			Engine.Move(Camera.main.WorldToScreenPoint(p).x, 144);
+			Frames(1);
+		}
+	}
+
 	// The finger leaves the line to the right and the player loses.
 	public static void Lose() {
 		Engine.Move(600, 144);
