@@ -341,8 +341,9 @@ public class JobTests {
 		Play.Follow(700);
 		Assert.True(Manager.Instance.reachedFinish);
 		Assert.Null(data.GetLevelForNumber(4));
-		Assert.Equal(0.5f, Play.Find("Next").GetComponent<tk2dSprite>().color.a);
-		Assert.False(Play.Find("Next").GetComponent<tk2dButton>().enabled);
+		next = Play.Find("Next");
+		Assert.Equal(0.5f, next.GetComponent<tk2dSprite>().color.a);
+		Assert.False(next.GetComponent<tk2dButton>().enabled);
 	}
 
 	[Fact]

@@ -67,9 +67,11 @@ static class Play {
 
 	// The finger follows the line under the player for n frames.
 	public static void Follow(int n) {
+		Transform player = Find("Player").transform;
+		LevelLineRenderer lines = Find("Lines").GetComponent<LevelLineRenderer>();
 		for (int i = 0; i < n; i++) {
-			Vector3 p = Find("Player").transform.position;
-			foreach (GameObject line in Find("Lines").GetComponent<LevelLineRenderer>().lines) {
+			Vector3 p = player.position;
+			foreach (GameObject line in lines.lines) {
 				Vector3 a = line.transform.position, b = line.GetComponent<LineController>().points[0].worldEndPoint;
 				if (a.y <= p.y && p.y <= b.y) p.x = a.x + (p.y - a.y) / (b.y - a.y) * (b.x - a.x);
 			}
