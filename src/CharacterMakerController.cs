@@ -60,6 +60,9 @@ public class CharacterMakerController : MonoBehaviour
 	}
 	
 	void PostPictureCallback(FBResult result) {
+		if (!string.IsNullOrEmpty(result.Error)) {
+			return;
+		}
 		shareSuccessAlert.GetComponent<AlertController>().Show();
     }
 	

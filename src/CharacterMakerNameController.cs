@@ -54,7 +54,7 @@ public class CharacterMakerNameController : MonoBehaviour {
 
         // Font size scales with field width and is rounded down to a multiple of 10; e.g. width
         // 250 at 1.0 gives 20.
-        characterNameStyle.fontSize = Mathf.FloorToInt(fontPercentage * rect.width / 10) * 10;
+        characterNameStyle.fontSize = Mathf.FloorToInt(fontPercentage * rect.width / 100) * 10;
         
 		// Input is capped at 20 characters.
 		_player_name = GUI.TextField(rect, _player_name, 20, characterNameStyle);

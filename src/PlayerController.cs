@@ -149,6 +149,7 @@ public class PlayerController : MonoBehaviour {
 			if(Input.GetMouseButtonUp(0))
 			{
 				Manager.Instance.isPaused = true;
+				radio.audio.mute = true;
 			}
 		}
 		else

@@ -6,6 +6,9 @@ public class PlayerImageController : MonoBehaviour {
 	public GameObject maskQuad;
 	public GameObject maskSprite;
 	
+	// The last picture loaded here, destroyed when the next one replaces it.
+	Texture2D tex;
+	
 	void Start () {
 		RefreshPlayerImage();
 	}
@@ -30,7 +33,8 @@ public class PlayerImageController : MonoBehaviour {
 			byte[] bytes = File.ReadAllBytes(filePath);
 			
 			// The 1x1 size is a placeholder; LoadImage resizes the texture to the image.
-			Texture2D tex = new Texture2D(1, 1, TextureFormat.ARGB32, false);
+			Destroy(tex);
+			tex = new Texture2D(1, 1, TextureFormat.ARGB32, false);
 			tex.filterMode = FilterMode.Bilinear;
 			tex.LoadImage( bytes );
 			maskQuad.renderer.material.mainTexture = tex;

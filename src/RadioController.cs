@@ -19,7 +19,7 @@ public class RadioController : MonoBehaviour
 		}
 	}
 
-	void Stop() {
+	void OnDestroy() {
 		Manager.Instance.mutedSoundChange -= MutedSoundChange;
 	}
 	

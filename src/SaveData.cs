@@ -107,33 +107,34 @@ public class SaveData : ISerializable
 	}
 	
 	/// <summary>
-	/// Any failure leaves later fields unset; missing lists stay null and totalCoins stays 0.
+	/// An entry that an older save lacks reads as an empty list, or totalCoins as 0; any other
+	/// failure leaves later fields unset.
 	/// </summary>
 	public SaveData (SerializationInfo info, StreamingContext ctxt)
 	{
 		try {
-			Level[] levelsArray = (Level[])info.GetValue("levels", typeof(Level[]));
+			Level[] levelsArray = (Level[])GetValueOrNull(info, "levels", typeof(Level[]));
 			if (levelsArray != null) {
 				levels = new List<Level>(levelsArray);
 			} else {
 				levels = new List<Level>();
 			}
 			
-			Character[] charactersArray = (Character[])info.GetValue("characters", typeof(Character[]));
+			Character[] charactersArray = (Character[])GetValueOrNull(info, "characters", typeof(Character[]));
 			if (charactersArray != null) {
 				characters = new List<Character>(charactersArray);
 			} else {
 				characters = new List<Character>();
 			}
 			
-			UnlockedCharacterPart[] unlockedCharacterPartArray = (UnlockedCharacterPart[])info.GetValue("unlockedCharacterParts", typeof(UnlockedCharacterPart[]));
+			UnlockedCharacterPart[] unlockedCharacterPartArray = (UnlockedCharacterPart[])GetValueOrNull(info, "unlockedCharacterParts", typeof(UnlockedCharacterPart[]));
 			if (unlockedCharacterPartArray != null) {
 				unlockedCharacterParts = new List<UnlockedCharacterPart>(unlockedCharacterPartArray);
 			} else {
 				unlockedCharacterParts = new List<UnlockedCharacterPart>();
 			}
 			
-			UnlockedColor[] unlockedColorArray = (UnlockedColor[])info.GetValue("unlockedColors", typeof(UnlockedColor[]));
+			UnlockedColor[] unlockedColorArray = (UnlockedColor[])GetValueOrNull(info, "unlockedColors", typeof(UnlockedColor[]));
 			if (unlockedColorArray != null) {
 				unlockedColors = new List<UnlockedColor>(unlockedColorArray);
 			} else {
@@ -143,6 +144,14 @@ public class SaveData : ISerializable
 			totalCoins = (int)info.GetValue("totalCoins", typeof(int));
 		} catch {
 			
+		}
+	}
+	
+	static object GetValueOrNull(SerializationInfo info, string name, Type type) {
+		try {
+			return info.GetValue(name, type);
+		} catch (SerializationException) {
+			return null;
 		}
 	}
 	

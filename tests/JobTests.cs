@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using UnityEngine;
 using Xunit;
 
@@ -85,6 +86,8 @@ public class JobTests {
 
 		CharacterMakerNameController field = Play.Find("Character Name").GetComponent<CharacterMakerNameController>();
 		Assert.NotEqual(string.Empty, field._player_name);
+		// The field is 384 pixels wide.
+		Assert.Equal(30, field.characterNameStyle.fontSize);
 		Engine.Touch(320, 288);
 		Play.Frames(1);
 		Engine.Release();
@@ -413,6 +416,10 @@ public class JobTests {
 		AudioSource radio = Play.Find("Radio").audio;
 		Assert.True(radio.isPlaying);
 		Assert.Equal("Song", radio.clip.name);
+		// The level's radio stops hearing mute toggles once it is gone.
+		Engine.Key(KeyCode.Escape);
+		Play.Frames(1);
+		Assert.Null(Manager.Instance.mutedSoundChange);
 	}
 
 	[Fact]
@@ -430,6 +437,16 @@ public class JobTests {
 		Assert.Equal(Color.red, data.character.color);
 		Assert.Equal(9f, data.GetLevelForNumber(2).time);
 		Assert.True(data.HasUnLockedCharacterIndex(1, 3) && data.HasUnLockedColor(Color.red));
+		Assert.Equal(7, data.totalCoins);
+
+		// A save from before the unlocked parts keeps its colours and coins.
+		SerializationInfo info = new SerializationInfo(typeof(SaveData), new FormatterConverter());
+		info.AddValue("levels", new Level[0]);
+		info.AddValue("characters", new Character[0]);
+		info.AddValue("unlockedColors", data.unlockedColors.ToArray());
+		info.AddValue("totalCoins", 7);
+		data = new SaveData(info, new StreamingContext());
+		Assert.True(data.HasUnLockedColor(Color.red) && !data.HasUnLockedCharacterIndex(1, 3));
 		Assert.Equal(7, data.totalCoins);
 	}
 
