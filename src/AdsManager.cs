@@ -52,8 +52,7 @@ public class AdsManager
 
 	public void ShowAds(Action callback)
 	{
-		bool flag = this.shouldShowAd;
-		if (flag)
+		if (this.shouldShowAd)
 		{
 			this._currentCallback = callback;
 			if (HZVideoAd.isAvailable("default"))

@@ -40,6 +40,6 @@ public class HealthBar : MonoBehaviour {
         if(health < 0)
             health = 0;
         if(health>maxHealth)
-            health = (float)maxHealth;
+            health = maxHealth;
     }
 }

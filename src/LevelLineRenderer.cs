@@ -79,7 +79,7 @@ public class LevelLineRenderer : MonoBehaviour
         if (json["gameCenterLeaderBoardID"] == null)
             Singleton<Manager>.Instance.currentGameCenterLeaderBoardID = null;
         else
-	        Singleton<Manager>.Instance.currentGameCenterLeaderBoardID = (string)json["gameCenterLeaderBoardID"];
+	        Singleton<Manager>.Instance.currentGameCenterLeaderBoardID = json["gameCenterLeaderBoardID"];
 			
 		// On a reparse the old first segment's position is kept so the level restarts in place.
 		// Vector3.zero means none was found, so a first segment exactly at the origin falls back
@@ -100,7 +100,7 @@ public class LevelLineRenderer : MonoBehaviour
 		int i = 0;
 		foreach (JSONNode jsonLine in jsonLines)
 		{
-			int type = (int)jsonLine["type"].AsInt;
+			int type = jsonLine["type"].AsInt;
 
 			int jsonIndex1 = -1;
 
@@ -129,7 +129,7 @@ public class LevelLineRenderer : MonoBehaviour
 			createdLineController.pointPrototype = this.pointPrototype;
 			createdLineController.finishPrototype = this.finishPrototype;
 			createdLineController.wisselPrototype = this.wisselPrototype;
-			createdLineController.connectionPoint = (ConnectionPoint) (int) jsonLine["connectionPoint"].AsInt;
+			createdLineController.connectionPoint = (ConnectionPoint) jsonLine["connectionPoint"].AsInt;
 			createdLineController.index = i;
 
 			// Must run before the lookup below, which reads points from lines already added. A
@@ -154,8 +154,6 @@ public class LevelLineRenderer : MonoBehaviour
 			{
 				createdLineController.isFirst = false;
 
-				GameObject otherLine = createdLineController.otherEndPoint.lineParent;
-					
 				LinePoint randomLinePoint = createdLineController.RandomLinePoint();
 
 				{

@@ -65,9 +65,7 @@ public class Manager : Singleton<Manager> {
 		get
 		{
 			Level level = Manager.Instance.data.GetLevelForNumber(Manager.Instance.currentLevelNumber);
-			long iOSTime = Manager.Instance.score;
-			
-			if (level != null && level.score > iOSTime)
+			if (level != null && level.score > Manager.Instance.score)
 			{
 				return false;
 			}

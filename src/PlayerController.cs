@@ -332,7 +332,7 @@ public class PlayerController : MonoBehaviour {
 	}
 	
 	void PointComplete(TweenEvent e) {
-		GameObject go = ((object[])e.parms)[0] as GameObject;
+		GameObject go = e.parms[0] as GameObject;
 		Destroy(go);
 	}
 	
@@ -405,7 +405,7 @@ public class PlayerController : MonoBehaviour {
 		string goTag = col.gameObject.tag;
 		if (goTag == "Point")
 		{
-			(col.gameObject.collider2D).enabled = false;
+			col.gameObject.collider2D.enabled = false;
 			
 			PointController pc = col.gameObject.GetComponent<PointController>();
 

@@ -11,7 +11,7 @@ public class Stretch2DSprite : MonoBehaviour
         if (this.tk2dCamera == null)
 			this.tk2dCamera = global::tk2dCamera.Instance;
 
-        tk2dSprite sprite = GetComponent<tk2dSprite>() as tk2dSprite;
+        tk2dSprite sprite = GetComponent<tk2dSprite>();
         // Stretches the untrimmed sprite to the screen extents, e.g. extents 20 wide on a sprite 4
         // wide give x scale 5. Disabled axes keep their current scale.
         sprite.scale = new Vector3(

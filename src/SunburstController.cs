@@ -67,7 +67,7 @@ public class SunburstController : MonoBehaviour {
 			return;
 		}
 		
-		GameObject go = (te.parms as object[])[0] as GameObject;
+		GameObject go = te.parms[0] as GameObject;
 		go.renderer.enabled = false;
 		
 		StartCoroutine(TickAnimationComplete2(go));
