@@ -220,16 +220,16 @@ public class LevelLineRenderer : MonoBehaviour
 
 		foreach (GameObject go in lines)
 		{
-			Vector3 localPosition = go.transform.position; 
+			Vector3 position = go.transform.position; 
 			
-			Vector3 viewportTopPosition = Camera.main.WorldToViewportPoint(localPosition + go.transform.localScale);
-			Vector3 viewportBottomPosition = Camera.main.WorldToViewportPoint(localPosition - go.transform.localScale);
+			Vector3 viewportTopPosition = Camera.main.WorldToViewportPoint(position + go.transform.localScale);
+			Vector3 viewportBottomPosition = Camera.main.WorldToViewportPoint(position - go.transform.localScale);
 
             // Lines move only between the start of play and game over; visibility and deletion
             // checks still run while waiting.
             if (Singleton<Manager>.Instance.isBegan && !Singleton<Manager>.Instance.isGameOver)
             {
-                localPosition.y -= speedY;
+                position.y -= speedY;
             }
 			
 			// hide when above the top of the camera view
@@ -246,7 +246,7 @@ public class LevelLineRenderer : MonoBehaviour
 			if (!go.GetComponent<LineController>().isFirst && viewportTopPosition.y < 0.0f) 
 				deleteQueue.Add(go);
 
-			go.transform.position = localPosition;
+			go.transform.position = position;
 		}
 
 		// delete lines from the delete queue

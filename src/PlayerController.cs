@@ -436,23 +436,23 @@ public class PlayerController : MonoBehaviour {
 				// parsed JSON and rebuilds the level; other types are left unchanged.
 				case ConnectionPoint.Wissel:
 				
-					SimpleJSON.JSONNode rootArray = Manager.Instance.currentParsedLevelJSON;
-			        SimpleJSON.JSONArray lineArray = rootArray["lines"].AsArray;
+					SimpleJSON.JSONNode levelJSON = Manager.Instance.currentParsedLevelJSON;
+			        SimpleJSON.JSONArray lineArray = levelJSON["lines"].AsArray;
 					LineController lineController = pc.forPoint.lineParent.GetComponent<LineController>();
 			
-			        SimpleJSON.JSONNode rect_ = lineArray[lineController.index+1];
+			        SimpleJSON.JSONNode nextLine = lineArray[lineController.index+1];
 					
-			        int rectDir = rect_["type"].AsInt;
+			        int direction = nextLine["type"].AsInt;
 			
-			        if (rectDir == 1) {
-			            rectDir = 2;
-			        }else if(rectDir == 2){
-			            rectDir = 1;
+			        if (direction == 1) {
+			            direction = 2;
+			        }else if(direction == 2){
+			            direction = 1;
 			        }
 					
-					rect_["type"] = rectDir + string.Empty;
+					nextLine["type"] = direction + string.Empty;
 					
-					llr.ParseLevel(rootArray);
+					llr.ParseLevel(levelJSON);
 					
 				break;
 				case ConnectionPoint.Finish:
