@@ -2,7 +2,7 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on, and the helpers others call.
+// The rules that play rests on, and the helpers others call.
 public class RuleTests {
 	[Fact]
 	public void SaveDataUnlocks() {

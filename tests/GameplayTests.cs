@@ -5,8 +5,8 @@ using System.Runtime.Serialization;
 using UnityEngine;
 using Xunit;
 
-// One test a job (../shared/jobs.md), played through the scenes that host/ builds.
-public class JobTests {
+// What a player does, played through the scenes that host/ builds.
+public class GameplayTests {
 	[Fact]
 	public void StartTheGame() {
 		SaveData data = Play.Start();
