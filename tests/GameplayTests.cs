@@ -73,18 +73,18 @@ public class GameplayTests {
 		Play.Tap("Play", 3);
 		Assert.True(data.HasUnLockedCharacterIndex(0, 1) && data.HasUnLockedCharacterIndex(1, 1));
 		Assert.False(data.HasUnLockedCharacterIndex(0, 2));
-		GameObjectSelector heads = Play.Find("Heads").GetComponent<GameObjectSelector>();
+		GameObjectSelector heads = GameObject.Find("Heads").GetComponent<GameObjectSelector>();
 		Play.Tap("Prev Head");
 		Assert.Equal(3, heads.selectedIndex);
 		Assert.Equal("Head 3", heads.objects.Single(o => o.activeSelf).name);
 		Play.Tap("Next Head", 40);
 		Assert.Equal(0, heads.selectedIndex);
-		Assert.Equal(0f, Play.Find("Head Lock").transform.localScale.x);
+		Assert.Equal(0f, GameObject.Find("Head Lock").transform.localScale.x);
 		Play.Tap("Next Head");
 		Play.Tap("Next Head", 40);
-		Assert.Equal(1f, Play.Find("Head Lock").transform.localScale.x, 3);
+		Assert.Equal(1f, GameObject.Find("Head Lock").transform.localScale.x, 3);
 
-		CharacterMakerNameController field = Play.Find("Character Name").GetComponent<CharacterMakerNameController>();
+		CharacterMakerNameController field = GameObject.Find("Character Name").GetComponent<CharacterMakerNameController>();
 		Assert.NotEqual(string.Empty, field._player_name);
 		// The field is 384 pixels wide.
 		Assert.Equal(30, field.characterNameStyle.fontSize);
@@ -100,7 +100,7 @@ public class GameplayTests {
 		Engine.Touch(160, 50);
 		Play.Frames(1);
 		Engine.Release();
-		Assert.Equal(Color.red, Play.Find("Mask").GetComponent<tk2dSprite>().color);
+		Assert.Equal(Color.red, GameObject.Find("Mask").GetComponent<tk2dSprite>().color);
 		Assert.True(data.HasUnLockedColor(Color.green));
 		Assert.False(data.HasUnLockedColor(new Color(0f, 0f, 1f)));
 
@@ -108,11 +108,11 @@ public class GameplayTests {
 		Play.WithCharacter();
 		Application.LoadLevel("CharacterSelector");
 		Play.Frames(3);
-		Assert.Equal(Color.red, Play.Find("Mask").GetComponent<tk2dSprite>().color);
+		Assert.Equal(Color.red, GameObject.Find("Mask").GetComponent<tk2dSprite>().color);
 		Engine.Touch(50, 50);
 		Play.Frames(1);
 		Engine.Release();
-		Assert.Equal(Color.white, Play.Find("Mask").GetComponent<tk2dSprite>().color);
+		Assert.Equal(Color.white, GameObject.Find("Mask").GetComponent<tk2dSprite>().color);
 	}
 
 	[Fact]
@@ -123,11 +123,11 @@ public class GameplayTests {
 		Play.Tap("Next Head");
 		Play.Tap("Next Head");
 		Play.Tap("Buy Head");
-		Assert.Equal("Character Part 20", Play.Find("Dialog Text").GetComponent<TextMesh>().text);
+		Assert.Equal("Character Part 20", GameObject.Find("Dialog Text").GetComponent<TextMesh>().text);
 		Play.Tap("Yes");
 		Assert.Equal(5, data.totalCoins);
 		Assert.True(data.HasUnLockedCharacterIndex(0, 2));
-		Assert.Null(Play.Find("Buy Confirm Dialog"));
+		Assert.Null(GameObject.Find("Buy Confirm Dialog"));
 
 		Play.Tap("Next Body");
 		Play.Tap("Next Body");
@@ -140,8 +140,8 @@ public class GameplayTests {
 		Engine.Touch(500, 50);
 		Play.Frames(1);
 		Engine.Release();
-		Assert.Equal("Color 10", Play.Find("Dialog Text").GetComponent<TextMesh>().text);
-		Assert.Equal(Color.white, Play.Find("Mask").GetComponent<tk2dSprite>().color);
+		Assert.Equal("Color 10", GameObject.Find("Dialog Text").GetComponent<TextMesh>().text);
+		Assert.Equal(Color.white, GameObject.Find("Mask").GetComponent<tk2dSprite>().color);
 		Play.Tap("No");
 		Assert.Equal(10, data.totalCoins);
 		Assert.False(data.HasUnLockedColor(new Color(1f, 1f, 0f)));
@@ -154,15 +154,15 @@ public class GameplayTests {
 		Play.Tap("Next Head");
 		Play.Tap("Next Head");
 		Play.Tap("Save");
-		Assert.NotNull(Play.Find("Not Bought Alert"));
+		Assert.NotNull(GameObject.Find("Not Bought Alert"));
 		Play.Tap("Not Bought OK", 40);
-		Assert.Null(Play.Find("Not Bought Alert"));
+		Assert.Null(GameObject.Find("Not Bought Alert"));
 		Play.Tap("Prev Head");
 		Engine.Touch(320, 288);
 		Play.Frames(1);
 		Engine.Release();
 		Play.Tap("Save", 40);
-		Assert.NotNull(Play.Find("Validation Alert"));
+		Assert.NotNull(GameObject.Find("Validation Alert"));
 		Assert.Null(data.character);
 
 		Engine.Type("Bob the Cat");
@@ -177,8 +177,8 @@ public class GameplayTests {
 		picture.LoadImage(File.ReadAllBytes(Manager.CHARACTER_PATH));
 		Assert.Equal(512, picture.width);
 		Play.Frames(40);
-		Assert.Equal("Bob the Cat", Play.Find("Name").GetComponent<TextMesh>().text);
-		Assert.Equal(512, Play.Find("Player Image").GetComponent<PlayerImageController>().maskQuad.renderer.material.mainTexture.width);
+		Assert.Equal("Bob the Cat", GameObject.Find("Name").GetComponent<TextMesh>().text);
+		Assert.Equal(512, GameObject.Find("Player Image").GetComponent<PlayerImageController>().maskQuad.renderer.material.mainTexture.width);
 	}
 
 	[Fact]
@@ -190,16 +190,16 @@ public class GameplayTests {
 		Engine.Release();
 		Engine.Type("Bob  Cat!");
 		Play.Tap("Share", 2);
-		Assert.NotNull(Play.Find("Facebook Alert"));
+		Assert.NotNull(GameObject.Find("Facebook Alert"));
 		Play.Tap("Share Cancel", 40);
-		Assert.Null(Play.Find("Facebook Alert"));
+		Assert.Null(GameObject.Find("Facebook Alert"));
 		Play.Tap("Share", 2);
 		Play.Tap("Share Now", 2);
 		Assert.Contains("[Facebook] login", Play.Output);
 		Assert.Matches(@"\[Facebook\] API POST me/photos image=bob-cat\.png \(\d+ bytes\) message=My character 'Bob  Cat!'", Play.Output);
-		Assert.NotNull(Play.Find("Share Success Alert"));
+		Assert.NotNull(GameObject.Find("Share Success Alert"));
 		Play.Tap("Share Success OK", 40);
-		Assert.Null(Play.Find("Share Success Alert"));
+		Assert.Null(GameObject.Find("Share Success Alert"));
 	}
 
 	[Fact]
@@ -236,31 +236,31 @@ public class GameplayTests {
 	public void PlayALevel() {
 		Play.Start();
 		Assert.True(Play.Level(1) != null && Manager.Instance.isBegan);
-		Assert.Null(Play.Find("Tutorial"));
-		Assert.Null(Play.Find("Hand"));
+		Assert.Null(GameObject.Find("Tutorial"));
+		Assert.Null(GameObject.Find("Hand"));
 		Play.Frames(60);
 		Assert.Equal(1, Manager.Instance.score);
-		Assert.True(Play.Find("Point Sound").audio.isPlaying);
+		Assert.True(GameObject.Find("Point Sound").audio.isPlaying);
 
 		Engine.Release();
 		Play.Frames(2);
 		Assert.True(Manager.Instance.isPaused);
-		Assert.NotNull(Play.Find("Release To Pause"));
-		ScoreManager score = Play.Find("Score").GetComponent<ScoreManager>();
+		Assert.NotNull(GameObject.Find("Release To Pause"));
+		ScoreManager score = GameObject.Find("Score").GetComponent<ScoreManager>();
 		float time = score.time;
-		float y = Play.Find("Line 1").transform.position.y;
+		float y = GameObject.Find("Line 1").transform.position.y;
 		Play.Frames(30);
 		Assert.Equal(time, score.time);
-		Assert.Equal(y, Play.Find("Line 1").transform.position.y);
+		Assert.Equal(y, GameObject.Find("Line 1").transform.position.y);
 		Engine.Touch(320, 144);
 		Play.Frames(2);
 		Assert.False(Manager.Instance.isPaused);
-		Assert.Null(Play.Find("Release To Pause"));
+		Assert.Null(GameObject.Find("Release To Pause"));
 
 		Play.Lose();
-		Assert.True(Play.Find("Game Over Sound").audio.isPlaying);
-		Assert.NotNull(Play.Find("Fuuuu"));
-		Assert.NotNull(Play.Find("Game Over"));
+		Assert.True(GameObject.Find("Game Over Sound").audio.isPlaying);
+		Assert.NotNull(GameObject.Find("Fuuuu"));
+		Assert.NotNull(GameObject.Find("Game Over"));
 		Assert.False(Manager.Instance.reachedFinish);
 	}
 
@@ -268,7 +268,7 @@ public class GameplayTests {
 	public void HealthRunsOutWithTheAxis() {
 		Play.Start();
 		Play.Level(1);
-		HealthBar health = Play.Find("Player").GetComponent<HealthBar>();
+		HealthBar health = GameObject.Find("Player").GetComponent<HealthBar>();
 		Engine.Axis(80f);
 		Play.Frames(1);
 		Assert.Equal(100f, health.health);
@@ -286,7 +286,7 @@ public class GameplayTests {
 		Play.Level(2);
 		Play.Frames(210);
 		Assert.Equal("2", Manager.Instance.currentParsedLevelJSON["lines"][3]["type"].Value);
-		LineController line = Play.Find("Line 3").GetComponent<LineController>();
+		LineController line = GameObject.Find("Line 3").GetComponent<LineController>();
 		Assert.Equal(-2f, line.points[0].worldEndPoint.x, 3);
 		Assert.False(Manager.Instance.isGameOver);
 	}
@@ -304,9 +304,9 @@ public class GameplayTests {
 		Assert.True(data.HasUnLockedLevel(2) && data.GetLevelForNumber(2).isNew);
 		Assert.Matches(@"\[OpenKit\] score 99999[23]\d{3} to leaderboard 1 \(7\.\d\d\)", Play.Output);
 		Play.Frames(300);
-		Assert.NotNull(Play.Find("Success"));
-		Assert.Equal(level.displayTime, Play.Find("New Record Time").GetComponent<TextMesh>().text);
-		Assert.NotNull(Play.Find("Game Over"));
+		Assert.NotNull(GameObject.Find("Success"));
+		Assert.Equal(level.displayTime, GameObject.Find("New Record Time").GetComponent<TextMesh>().text);
+		Assert.NotNull(GameObject.Find("Game Over"));
 	}
 
 	[Fact]
@@ -315,7 +315,7 @@ public class GameplayTests {
 		Play.Level(1);
 		Play.Lose();
 		Play.Frames(40);
-		GameObject next = Play.Find("Next");
+		GameObject next = GameObject.Find("Next");
 		Assert.Equal(-0.5f, next.transform.localPosition.y, 3);
 		Assert.Equal(0.5f, next.GetComponent<tk2dSprite>().color.a);
 		Play.Tap("Next", 80);
@@ -331,7 +331,7 @@ public class GameplayTests {
 		Assert.Equal(1, Play.Output.Split('\n').Count(l => l.StartsWith("[Heyzap] video")));
 		Assert.Contains("[OpenKit] leaderboard 1 shown", Play.Output);
 		Assert.Equal(2, data.totalCoins);
-		Assert.True(Play.Find("Next").GetComponent<tk2dButton>().enabled);
+		Assert.True(GameObject.Find("Next").GetComponent<tk2dButton>().enabled);
 		Play.Tap("Next", 70);
 		Assert.Equal(2, Manager.Instance.currentLevelNumber);
 		Play.Level(1);
@@ -344,7 +344,7 @@ public class GameplayTests {
 		Play.Follow(700);
 		Assert.True(Manager.Instance.reachedFinish);
 		Assert.Null(data.GetLevelForNumber(4));
-		next = Play.Find("Next");
+		next = GameObject.Find("Next");
 		Assert.Equal(0.5f, next.GetComponent<tk2dSprite>().color.a);
 		Assert.False(next.GetComponent<tk2dButton>().enabled);
 	}
@@ -357,16 +357,16 @@ public class GameplayTests {
 		Play.Frames(40);
 		TopBarController bar = TopBarController.sharedTopBar;
 		Assert.Equal(TopBarControllerStatus.Shown, bar.status);
-		Assert.Equal("3", Play.Find("Coins Text").GetComponent<TextMesh>().text);
+		Assert.Equal("3", GameObject.Find("Coins Text").GetComponent<TextMesh>().text);
 		data.totalCoins = 5;
 		Play.Frames(5);
-		Assert.Equal("5", Play.Find("Coins Text").GetComponent<TextMesh>().text);
-		Assert.Equal(0.046f, Play.Find("Name").transform.localScale.x, 4);
+		Assert.Equal("5", GameObject.Find("Coins Text").GetComponent<TextMesh>().text);
+		Assert.Equal(0.046f, GameObject.Find("Name").transform.localScale.x, 4);
 
 		Play.Tap("Mute");
 		Assert.Equal(1, PlayerPrefs.GetInt("MuteSound", 0));
-		Assert.NotNull(Play.Find("Mute On"));
-		Assert.Null(Play.Find("Mute Off"));
+		Assert.NotNull(GameObject.Find("Mute On"));
+		Assert.Null(GameObject.Find("Mute Off"));
 		Assert.Equal(0f, SunburstController.sharedSunburst.audio.volume);
 		Play.Tap("Coins");
 		Assert.Equal("Store", Play.Scene);
@@ -387,7 +387,7 @@ public class GameplayTests {
 		}
 		Play.Frames(800);
 		Assert.Equal(2, data.totalCoins);
-		Assert.Equal("2", Play.Find("Coins Text").GetComponent<TextMesh>().text);
+		Assert.Equal("2", GameObject.Find("Coins Text").GetComponent<TextMesh>().text);
 	}
 
 	[Fact]
@@ -402,7 +402,7 @@ public class GameplayTests {
 		Manager.Instance.soundMuted = true;
 		Play.Frames(230);
 		Assert.Empty(sunburst.bursts);
-		AudioSource sound = Play.Find("Main").AddComponent<AudioSource>();
+		AudioSource sound = GameObject.Find("Main").AddComponent<AudioSource>();
 		sound.clip = sunburst.audio.clip;
 		ExtensionMethods.Extensions.ManagedPlay(sound);
 		Assert.False(sound.isPlaying);
@@ -413,7 +413,7 @@ public class GameplayTests {
 		Play.Frames(70);
 		Assert.False(sunburst.audio.isPlaying);
 		Assert.Equal(1f, sunburst.audio.volume);
-		AudioSource radio = Play.Find("Radio").audio;
+		AudioSource radio = GameObject.Find("Radio").audio;
 		Assert.True(radio.isPlaying);
 		Assert.Equal("Song", radio.clip.name);
 		// The level's radio stops hearing mute toggles once it is gone.

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -44,8 +43,6 @@ static class Play {
 		Frames(frames);
 	}
 
-	public static GameObject Find(string name) { return Engine.Live().FirstOrDefault(go => go.name == name); }
-
 	public static Character WithCharacter(string name = "Bob") {
 		Character c = Manager.Instance.data.getOrCreateCharacter();
 		c.name = name;
@@ -62,13 +59,13 @@ static class Play {
 		Assert.Equal("Game", Scene);
 		Engine.Touch(320, 144);
 		Frames(1);
-		return Find("Player").GetComponent<PlayerController>();
+		return GameObject.Find("Player").GetComponent<PlayerController>();
 	}
 
 	// The finger follows the line under the player for n frames.
 	public static void Follow(int n) {
-		Transform player = Find("Player").transform;
-		LevelLineRenderer lines = Find("Lines").GetComponent<LevelLineRenderer>();
+		Transform player = GameObject.Find("Player").transform;
+		LevelLineRenderer lines = GameObject.Find("Lines").GetComponent<LevelLineRenderer>();
 		for (int i = 0; i < n; i++) {
 			Vector3 p = player.position;
 			foreach (GameObject line in lines.lines) {

@@ -73,7 +73,7 @@ public class RuleTests {
 		// GUI space is flipped: the box spans screen y 480..672, so its top sits 288 px from the top.
 		Assert.Equal(new Vector3(368f, 288f, 96f), new Vector3(rect.x, rect.y, rect.width));
 		Assert.Equal(192f, rect.height);
-		tk2dSprite background = Play.Find("Background").GetComponent<tk2dSprite>();
+		tk2dSprite background = GameObject.Find("Background").GetComponent<tk2dSprite>();
 		Assert.Equal(new Vector3(6.6667f / 4f, 2.5f, 1f), background.scale);
 	}
 
@@ -81,7 +81,7 @@ public class RuleTests {
 	public void EachLineStartsAtTheEndPointItNames() {
 		Play.Start();
 		Play.Level(3);
-		LevelLineRenderer lines = Play.Find("Lines").GetComponent<LevelLineRenderer>();
+		LevelLineRenderer lines = GameObject.Find("Lines").GetComponent<LevelLineRenderer>();
 		JSONArray json = Manager.Instance.currentParsedLevelJSON["lines"].AsArray;
 		for (int i = 1; i < lines.lines.Count; i++) {
 			string[] end = json[i]["otherEndPoint"].Value.Split('.');
